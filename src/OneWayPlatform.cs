@@ -9,6 +9,7 @@ public class OneWayPlatform : MonoBehaviour
     void Start()
     {
         effector = GetComponent<PlatformEffector2D>();
+        waitTime = timeTillFall;
     }
 
     void Update()

@@ -45,6 +45,7 @@ public class PauseMenu : MonoBehaviour
         FindObjectOfType<GameManager>().score = 0;
         FindObjectOfType<GameManager>().deaths = 0;
         FindObjectOfType<GameManager>().numOfKeys = 0;
+        gameIsPaused = false;
         SceneManager.LoadScene(0);
     }
 

@@ -92,8 +92,8 @@ public class PlayerCombat : MonoBehaviour
             }
             else if (Time.time >= nextHurtTime) // Else, get hurt by enemy
             {
-                StartCoroutine(Knockback(-0.3f));
                 this.attackFrom = attackFrom;
+                StartCoroutine(Knockback(-0.3f));
                 hp.health -= 1;
                 animator.SetTrigger("Hurt");
                 FindObjectOfType<AudioManager>().Play("PlayerSwordHit");
