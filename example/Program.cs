@@ -1,5 +1,5 @@
-// The game's start, doing the engine's part: it builds the build settings' two scenes in code as their scene
-// files would, runs the frames with the keys typed on each input line, and prints what a player sees.
+// The game's start, doing the engine's part: it builds the two scenes as their scene files would, runs the frames
+// that each input line types, and prints what a player sees.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,7 +29,6 @@ public static class Game
         Engine.Start(Build);
     }
 
-    // The keys to hold and the on-screen buttons to click, wired as the scenes' buttons are, then the frames to run.
     public static string Line(string line)
     {
         var keys = new List<KeyCode>();
@@ -37,7 +36,7 @@ public static class Game
         MainMenu menu = Object.FindObjectOfType<MainMenu>();
         PauseMenu pause = Object.FindObjectOfType<PauseMenu>();
         bool paused = pause != null && pause.pauseMenuUI.activeSelf;
-        string[] words = line.ToLowerInvariant().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i < words.Length; i++)
         {
             if (words[i] == "volume" && menu != null) Object.FindObjectOfType<OptionsMenu>().SetVolume(float.Parse(words[++i]));
@@ -59,15 +58,11 @@ public static class Game
 
     public static string Show()
     {
-        string shown = SceneManager.GetActiveScene().buildIndex == 0 ? "menu" : "level";
         GameManager game = Object.FindObjectOfType<GameManager>();
         Health player = Object.FindObjectOfType<Health>();
-        if (player != null)
-        {
-            shown += $" | player x {player.transform.position.x:0.00} y {player.transform.position.y:0.00} | health {player.health} of {player.numOfHearts} hearts";
-            shown += $" | score {game.scoreText.text} | deaths {game.deathsText.text}";
-        }
-        shown += " | keys " + game.numOfKeys + (PauseMenu.gameIsPaused ? " | paused" : "");
+        string shown = player == null ? "menu" : $"level | player x {player.transform.position.x:0.00} y {player.transform.position.y:0.00}"
+            + $" | health {player.health} of {player.numOfHearts} hearts | score {game.scoreText?.text} | deaths {game.deathsText?.text}";
+        shown += " | keys " + game.numOfKeys + (PauseMenu.gameIsPaused ? " | paused" : "") + (Application.hasQuit ? " | quit" : "");
         if (mixer.GetFloat("Vol", out float volume) && volume != shownVolume)
         {
             shown += $" | volume {shownVolume = volume:0.0} dB";
@@ -82,28 +77,20 @@ public static class Game
 
     static void Build(int scene)
     {
+        Make("GameManager").AddComponent<GameManager>();
         if (scene == 0)
         {
-            Make("MainMenu", 0f, 0f).AddComponent<MainMenu>();
-            Make("OptionsMenu", 0f, 0f).AddComponent<OptionsMenu>().mixer = mixer;
-            Make("LevelLoader", 0f, 0f).AddComponent<LevelLoader>();
+            Make("MainMenu").AddComponent<MainMenu>();
+            Make("OptionsMenu").AddComponent<OptionsMenu>().mixer = mixer;
+            Make("LevelLoader").AddComponent<LevelLoader>();
+            return;
         }
-        else
-        {
-            Level();
-        }
-        Make("GameManager", 0f, 0f).AddComponent<GameManager>();
-    }
-
-    // Left to right: gem, key, one-way platform, enemy, boss, health pickups, lever, wind, room, spikes, kill box.
-    static void Level()
-    {
-        GameObject player = Make("Player", 0f, 0f, layer: "Player");
+        GameObject player = Make("Player", layer: "Player");
         player.tag = "Player";
         Rigidbody2D body = player.AddComponent<Rigidbody2D>();
         body.gravityScale = 17f;
-        Collide<BoxCollider2D>(player, 0.8f, 1f, false, 1f);
         Collide<CircleCollider2D>(player, 0.5f, 0.5f, false, 0.25f);
+        Collide<BoxCollider2D>(player, 0.8f, 1f, false, 1f);
         player.AddComponent<Animator>();
         player.AddComponent<SpriteRenderer>();
         player.AddComponent<Health>();
@@ -111,19 +98,14 @@ public static class Game
         PlayerMovement movement = player.AddComponent<PlayerMovement>();
         PlayerCombat combat = player.AddComponent<PlayerCombat>();
         player.AddComponent<PlayerAnimatorController>();
-        controller.groundCheck = Make("GroundCheck", 0f, 0f, parent: player).transform;
+        controller.groundCheck = Make("GroundCheck", parent: player).transform;
         controller.whatIsGround = LayerMask.GetMask("Ground");
-        movement.dust = Make("Dust", 0f, 0f, parent: player).AddComponent<ParticleSystem>();
-        GameObject attackPoint = Make("AttackPoint", 0.8f, 1f, parent: player);
-        attackPoint.tag = "AttackPoint";
-        Collide<CapsuleCollider2D>(attackPoint, 0.5f, 1f, true, 0f);
-        combat.attackPoint = attackPoint.transform;
+        movement.dust = Make("Dust", parent: player).AddComponent<ParticleSystem>();
+        combat.attackPoint = Make("AttackPoint", 0.8f, 1f, parent: player).transform;
+        combat.attackPoint.gameObject.tag = "AttackPoint";
+        Collide<CapsuleCollider2D>(combat.attackPoint.gameObject, 0.5f, 1f, true, 0f);
         combat.enemyLayers = LayerMask.GetMask("Enemies");
-        combat.flashDuration = 0.1f;
-        combat.numOfFlashes = 2;
-        // The camera follows the player as its child.
-        GameObject mainCamera = Make("Main Camera", 0f, 0f, parent: player);
-        mainCamera.AddComponent<CameraShaker>();
+        GameObject mainCamera = Make("Main Camera", parent: player).AddComponent<CameraShaker>().gameObject;
 
         Make("Ground", 50f, -0.5f, 140f, 1f, layer: "Ground");
         Make("Platform", 12f, 1.75f, 4f, 0.5f, layer: "Ground").AddComponent<PlatformEffector2D>().gameObject.AddComponent<OneWayPlatform>();
@@ -136,17 +118,10 @@ public static class Game
         Pickup("SmallHealth", 36f, SMALLHEALTH);
         Pickup("BigHealth", 38f, BIGHEALTH);
         Pickup("HeartContainer", 40f, HEARTCONTAINER);
-        RandomItem randomItem = Make("RandomItem", 0f, 0f).AddComponent<RandomItem>();
-        randomItem.items =
-        [
-            new Item { obj = Pickup("Gem", 0f, GEM, true), randomWeight = 3 },
-            new Item { obj = Pickup("SmallHealth", 0f, SMALLHEALTH, true), randomWeight = 1 },
-            new Item { obj = Pickup("Key", 0f, KEY, true), randomWeight = 0 },
-        ];
-        randomItem.bossDrop = new Item { obj = Pickup("HeartContainer", 0f, HEARTCONTAINER, true) };
-        GameObject leverObject = Make("Lever", 46f, 0.5f, 0.5f, 1f, true);
-        leverObject.AddComponent<SpriteRenderer>();
-        Lever lever = leverObject.AddComponent<Lever>();
+        RandomItem randomItem = Make("RandomItem").AddComponent<RandomItem>();
+        randomItem.items = [new Item { obj = Pickup("Gem", 0f, GEM, false), randomWeight = 3 }, new Item { obj = Pickup("SmallHealth", 0f, SMALLHEALTH, false), randomWeight = 1 }, new Item { obj = Pickup("Key", 0f, KEY, false) }];
+        randomItem.bossDrop = new Item { obj = Pickup("HeartContainer", 0f, HEARTCONTAINER, false) };
+        Lever lever = Make("Lever", 46f, 0.5f, 0.5f, 1f, true).AddComponent<SpriteRenderer>().gameObject.AddComponent<Lever>();
         lever.leverOn = new Sprite { name = "LeverOn" };
         lever.effector = Make("LeverEffector", 48f, 3f);
         Make("WindArea", 56f, 5f, 10f, 10f, true).AddComponent<WindArea>().playerRb = body;
@@ -156,30 +131,21 @@ public static class Game
         Make("Spikes", 84f, -0.25f, 2f, 0.5f, layer: "Hazards");
         Make("KillBox", 100f, -0.25f, 10f, 0.5f, layer: "KillBox");
 
-        GameObject background = Make("Background", 0f, 0f);
-        background.AddComponent<SpriteRenderer>().sprite = new Sprite { bounds = new Bounds(new Vector3(), new Vector3(20f, 10f)) };
-        Parallax parallax = background.AddComponent<Parallax>();
+        Parallax parallax = Make("Background").AddComponent<Parallax>();
+        parallax.gameObject.AddComponent<SpriteRenderer>().sprite = new Sprite { bounds = new Bounds(new Vector3(), new Vector3(20f, 10f)) };
         parallax.cam = mainCamera;
         typeof(Parallax).GetField("parallaxEffect", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(parallax, 0.5f);
-        Make("Freezer", 0f, 0f).AddComponent<Freezer>();
+        Make("Freezer").AddComponent<Freezer>();
         string[] sounds = ["PlayerSwordSwipe", "PlayerSwordHit", "GemPickup", "Low Health", "PlayerRun", "PlayerJump", "HeartContPickup", "HealthPickupSmall", "HealthPickupBig", "LeverActivated"];
-        Make("AudioManager", 0f, 0f).AddComponent<AudioManager>().sounds = sounds.Select(s => new Sound
-        {
-            name = s,
-            clip = new AudioClip { name = s, length = 0.3f },
-            volumeVarience = 0.1f,
-            pitchVarience = 0.1f,
-            loop = s == "PlayerRun",
-        }).ToArray();
-        Make("ScoreText", 0f, 0f).AddComponent<TMP_Text>().gameObject.AddComponent<SetScore>();
-        Make("DeathsText", 0f, 0f).AddComponent<TMP_Text>().gameObject.AddComponent<SetDeaths>();
-        PauseMenu pauseMenu = Make("Canvas", 0f, 0f).AddComponent<PauseMenu>();
-        pauseMenu.pauseMenuUI = Make("PauseMenuUI", 0f, 0f, parent: pauseMenu.gameObject);
+        Make("AudioManager").AddComponent<AudioManager>().sounds = sounds.Select(s => new Sound { name = s, clip = new AudioClip { name = s, length = 0.3f }, volumeVarience = 0.1f, pitchVarience = 0.1f, loop = s == "PlayerRun" }).ToArray();
+        Make("ScoreText").AddComponent<TMP_Text>().gameObject.AddComponent<SetScore>();
+        Make("DeathsText").AddComponent<TMP_Text>().gameObject.AddComponent<SetDeaths>();
+        PauseMenu pauseMenu = Make("Canvas").AddComponent<PauseMenu>();
+        pauseMenu.pauseMenuUI = Make("PauseMenuUI", parent: pauseMenu.gameObject);
         pauseMenu.pauseMenuUI.SetActive(false);
     }
 
-    // An object, with a box collider when it is given a size.
-    static GameObject Make(string name, float x, float y, float width = 0f, float height = 0f, bool isTrigger = false, string layer = "Default", GameObject parent = null)
+    static GameObject Make(string name, float x = 0f, float y = 0f, float width = 0f, float height = 0f, bool isTrigger = false, string layer = "Default", GameObject parent = null)
     {
         var gameObject = new GameObject(name) { layer = LayerMask.NameToLayer(layer) };
         if (parent != null) gameObject.transform.parent = parent.transform;
@@ -196,13 +162,13 @@ public static class Game
         collider.isTrigger = isTrigger;
     }
 
-    // A prefab is an asset, not a part of the scene: it stays inactive, and Instantiate makes active copies of it.
-    static GameObject Pickup(string name, float x, PickupItem.PickupObject kind, bool prefab = false)
+    // A prefab is an asset, not in the scene: it stays inactive, and Instantiate makes active copies of it.
+    static GameObject Pickup(string name, float x, PickupItem.PickupObject kind, bool active = true)
     {
         GameObject pickup = Make(name, x, 0.5f, 0.5f, 0.5f, true);
         pickup.AddComponent<Animator>();
         pickup.AddComponent<PickupItem>().currentObject = kind;
-        pickup.SetActive(!prefab);
+        pickup.SetActive(active);
         return pickup;
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class AudioManager : MonoBehaviour
@@ -19,15 +18,15 @@ public class AudioManager : MonoBehaviour
 
     public void Play(string name)
     {
-        Sound s = Array.Find(sounds, sound => sound.name == name);
-        s.source.volume = s.volume * (1f + UnityEngine.Random.Range(-s.volumeVarience / 2f, s.volumeVarience / 2f));
-        s.source.pitch = s.pitch * (1f + UnityEngine.Random.Range(-s.pitchVarience / 2f, s.pitchVarience / 2f));
+        Sound s = System.Array.Find(sounds, sound => sound.name == name);
+        s.source.volume = s.volume * (1f + Random.Range(-s.volumeVarience / 2f, s.volumeVarience / 2f));
+        s.source.pitch = s.pitch * (1f + Random.Range(-s.pitchVarience / 2f, s.pitchVarience / 2f));
         s.source.Play();
     }
 
     public void Stop(string name)
     {
-        Array.Find(sounds, sound => sound.name == name).source.Stop();
+        System.Array.Find(sounds, sound => sound.name == name).source.Stop();
     }
 
     public bool IsThisSoundPlaying(int index)

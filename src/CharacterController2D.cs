@@ -9,11 +9,9 @@ public class CharacterController2D : MonoBehaviour
     public float movementSmoothing = 0.3f;
     public LayerMask whatIsGround;
     public Transform groundCheck;
-    public float groundedRadius = 0.2f;
 
     private bool grounded;
-    private bool facingRight = true;
-    private bool wasCrouching;
+    private bool crouching;
     private float longerJumpTimer;
 
     public void Move(float move, bool crouch, bool jump, bool longerJump)
@@ -21,31 +19,24 @@ public class CharacterController2D : MonoBehaviour
         Rigidbody2D rb = GetComponent<Rigidbody2D>();
         PlayerMovement playerMovement = GetComponent<PlayerMovement>();
         bool wasGrounded = grounded;
-        grounded = Physics2D.OverlapCircleAll(groundCheck.position, groundedRadius, whatIsGround).Length > 0;
-        if (grounded && !wasGrounded && rb.velocity.y <= 0)
+        grounded = rb.velocity.y <= 0 && Physics2D.OverlapCircleAll(groundCheck.position, 0.2f, whatIsGround).Length > 0;
+        if (grounded && !wasGrounded)
         {
             playerMovement.OnLanding();
         }
-
-        if (crouch != wasCrouching)
+        if (crouch != crouching)
         {
-            wasCrouching = crouch;
+            crouching = crouch;
             playerMovement.OnCrouching(crouch);
         }
-        if (crouch)
-        {
-            move *= crouchSpeed;
-        }
-        rb.velocity = new Vector2(Mathf.Lerp(rb.velocity.x, move * 10f, movementSmoothing), rb.velocity.y);
 
-        if ((move > 0 && !facingRight) || (move < 0 && facingRight))
+        rb.velocity = new Vector2(Mathf.Lerp(rb.velocity.x, move * (crouch ? crouchSpeed : 1f) * 10f, movementSmoothing), rb.velocity.y);
+        if (move * transform.localScale.x < 0)
         {
-            facingRight = !facingRight;
             transform.localScale = new Vector3(-transform.localScale.x, 1f, 1f);
             playerMovement.CreateDust();
         }
 
-        // Only from the ground, and not in the step that lands
         if (grounded && wasGrounded && jump && !crouch)
         {
             longerJumpTimer = longerJumpTime;

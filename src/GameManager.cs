@@ -14,7 +14,6 @@ public class GameManager : MonoBehaviour
 
     void Awake()
     {
-        // The first GameManager lives on across scene loads; a later one gives way to it.
         if (FindObjectOfType<GameManager>() != this)
         {
             Destroy(gameObject);

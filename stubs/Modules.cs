@@ -1,5 +1,4 @@
-// A plain stand-in for the Unity modules that the game's scripts and its start call: the audio mixer, scene
-// loading and TextMesh Pro text, written from those callers. Not Unity's code.
+// A plain stand-in for the Unity modules that the scripts and the start call: mixer, scenes, text. Not Unity's code.
 namespace UnityEngine.Audio
 {
     public class AudioMixer : Object
@@ -30,7 +29,6 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() => new() { buildIndex = active };
 
-        // The scene changes at the end of the frame.
         public static void LoadScene(int sceneBuildIndex) => pending = sceneBuildIndex;
 
         internal static void LoadPending()
@@ -39,7 +37,7 @@ namespace UnityEngine.SceneManagement
             (active, pending) = (pending, -1);
             GameObject.all.RemoveAll(g => !g.kept);
             Physics2D.touching.Clear();
-            Engine.Build(active);
+            build(active);
         }
     }
 }

@@ -1,5 +1,5 @@
-// A plain stand-in for the Unity engine, which hosts the game and is not here: only the members that the game's
-// scripts and its start call, written from those callers and doing their work plainly. Not Unity's code.
+// A plain stand-in for the Unity engine, which hosts the game and is not here: only the members that the scripts
+// and the start call, written from those callers. Not Unity's code.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,7 +12,7 @@ namespace UnityEngine;
 public class Object
 {
     public virtual string name { get; set; }
-    public static T FindObjectOfType<T>() => GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+    public static T FindObjectOfType<T>() => GameObject.Live.OfType<T>().FirstOrDefault();
     public static void Destroy(Object obj) => ((GameObject)obj).destroyed = true;
     public static void DestroyObject(Object obj) => Destroy(obj);
     public static void DontDestroyOnLoad(GameObject target) => target.kept = true;
@@ -29,6 +29,7 @@ public class Object
 public class GameObject : Object
 {
     public static readonly List<GameObject> all = new();
+    internal static IEnumerable<Component> Live => all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToArray();
     internal readonly List<Component> components = new();
     internal bool destroyed, kept;
     public readonly Transform transform;
@@ -52,7 +53,6 @@ public class GameObject : Object
     {
         component.gameObject = this;
         components.Add(component);
-        if (component is MonoBehaviour behaviour) Engine.Awake(behaviour);
         return component;
     }
 }
@@ -70,7 +70,7 @@ public class Component : Object
 public class MonoBehaviour : Component
 {
     public bool enabled = true;
-    internal bool started;
+    internal int stage;
     public void StartCoroutine(IEnumerator routine) => Engine.Resume(this, routine);
 }
 
@@ -82,7 +82,6 @@ public class Transform : Component, IEnumerable
     public Transform parent { get => parentTransform; set => (parentTransform = value).children.Add(this); }
     public IEnumerator GetEnumerator() => children.GetEnumerator();
 
-    // A child moves with its parent, mirrored where the parent is flipped.
     public Vector3 position
     {
         get => parent == null ? localPosition : parent.position + Vector3.Scale(parent.localScale, localPosition);
@@ -90,19 +89,15 @@ public class Transform : Component, IEnumerable
     }
 }
 
-// What the host runs: frames of 0.02 s of real time.
+// What the host runs: frames of 0.02 s of real time, from scene 0 on, which the host builds by its index.
 public static class Engine
 {
     static readonly List<(MonoBehaviour owner, IEnumerator routine)> coroutines = new();
-    static List<MonoBehaviour> sleeping;
 
-    // A new run of the game from scene 0, which the host builds by its index.
     public static void Start(Action<int> buildScene)
     {
         GameObject.all.Clear();
-        coroutines.Clear();
         AudioSource.played.Clear();
-        Time.time = Time.unscaledTime = 0f;
         Time.timeScale = 1f;
         Application.hasQuit = false;
         SceneManager.build = buildScene;
@@ -116,11 +111,8 @@ public static class Engine
         Time.unscaledTime += Time.fixedDeltaTime;
         Time.time += Time.deltaTime;
         var waiting = coroutines.ToArray();
-        foreach (MonoBehaviour behaviour in Behaviours().Where(b => !b.started))
-        {
-            behaviour.started = true;
-            Send(behaviour, "Start");
-        }
+        Stage(0, "Awake", false);
+        Stage(1, "Start", true);
         if (Time.timeScale > 0f)
         {
             Call("FixedUpdate");
@@ -138,28 +130,23 @@ public static class Engine
         GameObject.all.RemoveAll(g => g.destroyed);
     }
 
-    static MonoBehaviour[] Behaviours() => GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.enabled).ToArray();
+    static MonoBehaviour[] Behaviours(bool enabled) => GameObject.Live.OfType<MonoBehaviour>().Where(b => b.enabled || !enabled).ToArray();
 
-    static void Call(string message) => Array.ForEach(Behaviours(), b => Send(b, message));
+    // Behaviours wake in the frame after they are added, once their inspector values are set; then they start.
+    static void Stage(int stage, string message, bool enabled)
+    {
+        foreach (MonoBehaviour behaviour in Behaviours(enabled).Where(b => b.stage == stage))
+        {
+            behaviour.stage++;
+            Send(behaviour, message);
+        }
+    }
+
+    static void Call(string message) => Array.ForEach(Behaviours(true), b => Send(b, message));
 
     internal static void Send(MonoBehaviour behaviour, string message, params object[] args)
     {
         behaviour.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(behaviour, args);
-    }
-
-    // While a scene is built, Awake waits until its inspector values are all set.
-    internal static void Awake(MonoBehaviour behaviour)
-    {
-        if (sleeping != null) sleeping.Add(behaviour);
-        else Send(behaviour, "Awake");
-    }
-
-    internal static void Build(int index)
-    {
-        var woken = sleeping = new List<MonoBehaviour>();
-        SceneManager.build(index);
-        sleeping = null;
-        woken.ForEach(Awake);
     }
 
     static bool Waiting(object wait) => wait switch
@@ -192,9 +179,8 @@ public static class Time
     public static float deltaTime => fixedDeltaTime * timeScale;
 }
 
-public enum KeyCode { None, A, D, S, Space, Escape, LeftArrow, RightArrow, DownArrow, Mouse0 }
+public enum KeyCode { A, D, S, Space, Escape, LeftArrow, RightArrow, DownArrow, Mouse0 }
 
-// The keys held in this frame, against the last; buttons and axis as the game's input settings name them.
 public static class Input
 {
     static HashSet<KeyCode> held = new(), last = new();
@@ -213,7 +199,7 @@ public static class Input
 public struct Vector3(float x, float y, float z = 0f)
 {
     public float x = x, y = y, z = z;
-    public Vector3 normalized => x == 0f && y == 0f && z == 0f ? this : this * (1f / MathF.Sqrt(x * x + y * y + z * z));
+    public Vector3 normalized => this * (1f / MathF.Sqrt(x * x + y * y + z * z));
     public static Vector3 Scale(Vector3 a, Vector3 b) => new(a.x * b.x, a.y * b.y, a.z * b.z);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => a + b * -1f;
@@ -274,7 +260,6 @@ public class HideInInspector : Attribute { }
 
 public class RangeAttribute(float min, float max) : Attribute { }
 
-// Every collider is an axis-aligned box of its size, at its object's position plus offset.
 public class Collider2D : Component
 {
     public bool isTrigger;
@@ -301,22 +286,20 @@ public class Rigidbody2D : Component
 
     public void AddForce(Vector2 added) => force = new(force.x + added.x, force.y + added.y);
 
-    // Gravity and this step's forces move the body; falling onto the top of a solid, it stops there.
     internal void Step(Collider2D[] colliders)
     {
         float dt = Time.fixedDeltaTime;
         velocity = new(velocity.x + force.x * dt, velocity.y + (force.y - 9.81f * gravityScale) * dt);
         force = new();
-        Collider2D[] own = colliders.Where(c => c.gameObject == gameObject && !c.isTrigger).ToArray();
-        float lastBottom = own.Min(c => c.bounds.min.y);
+        Collider2D body = GetComponent<Collider2D>();
+        float lastBottom = body.bounds.min.y;
         transform.position += new Vector3(velocity.x * dt, velocity.y * dt);
         foreach (Collider2D solid in colliders.Where(c => !c.isTrigger && c.GetComponent<Rigidbody2D>() == null && c.GetComponent<PlatformEffector2D>()?.rotationalOffset != 180f))
         {
-            Bounds b = solid.bounds;
-            float bottom = own.Min(c => c.bounds.min.y);
-            if (velocity.y <= 0f && lastBottom >= b.max.y - 0.01f && bottom < b.max.y && own.Any(c => c.bounds.min.x < b.max.x && b.min.x < c.bounds.max.x))
+            Bounds b = solid.bounds, own = body.bounds;
+            if (velocity.y <= 0f && lastBottom >= b.max.y - 0.01f && own.min.y < b.max.y && own.min.x < b.max.x && b.min.x < own.max.x)
             {
-                transform.position += new Vector3(0f, b.max.y - bottom);
+                transform.position += new Vector3(0f, b.max.y - own.min.y);
                 velocity.y = 0f;
             }
         }
@@ -327,30 +310,24 @@ public static class Physics2D
 {
     internal static HashSet<(Collider2D, Collider2D)> touching = new();
 
-    static Collider2D[] Colliders() => GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider2D>().ToArray();
+    static Collider2D[] Colliders() => GameObject.Live.OfType<Collider2D>().ToArray();
     static bool Overlap(Bounds a, Bounds b) => a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y;
     internal static IEnumerable<Collider2D> Overlapping(Bounds area, int layerMask) => Colliders().Where(c => (layerMask & 1 << c.gameObject.layer) != 0 && Overlap(c.bounds, area));
     public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) => Overlapping(new(point, new(2f * radius, 2f * radius)), layerMask).ToArray();
 
-    // Bodies move, then each pair that holds a trigger tells both sides when it starts or stops overlapping.
     internal static void Step()
     {
         Collider2D[] colliders = Colliders();
         colliders.Select(c => c.GetComponent<Rigidbody2D>()).Where(b => b != null).Distinct().ToList().ForEach(b => b.Step(colliders));
-        var now = colliders.SelectMany((a, i) => colliders.Skip(i + 1).Where(b => (a.isTrigger || b.isTrigger) && Overlap(a.bounds, b.bounds)).Select(b => (a, b))).ToHashSet();
+        var now = colliders.SelectMany(a => colliders.Where(b => a != b && (a.isTrigger || b.isTrigger) && Overlap(a.bounds, b.bounds)).Select(b => (a, b))).ToHashSet();
         foreach (var (a, b) in now.Except(touching).ToArray()) Tell(a, b, "OnTriggerEnter2D");
         foreach (var (a, b) in touching.Except(now).ToArray()) Tell(a, b, "OnTriggerExit2D");
         touching = now;
     }
 
-    static void Tell(Collider2D a, Collider2D b, string message)
-    {
-        a.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(m => Engine.Send(m, message, b));
-        b.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(m => Engine.Send(m, message, a));
-    }
+    static void Tell(Collider2D a, Collider2D b, string message) => a.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(m => Engine.Send(m, message, b));
 }
 
-// Layers are numbered as their names are first asked for; 0 is Default.
 public struct LayerMask
 {
     static readonly List<string> names = ["Default"];
@@ -378,7 +355,6 @@ public class SpriteRenderer : Component
     public Bounds bounds => new(transform.position, sprite.bounds.size);
 }
 
-// Keeps its parameters, and the state that the animator controller has put it in.
 public class Animator : Component
 {
     Dictionary<string, object> values;
@@ -390,19 +366,13 @@ public class Animator : Component
     public bool GetBool(string name) => parameters.TryGetValue(name, out object value) && (bool)value;
     public float GetFloat(string name) => parameters.TryGetValue(name, out object value) ? (float)value : 0f;
     public void Play(string stateName) => state = stateName;
-    public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new() { state = state };
-}
-
-public struct AnimatorStateInfo
-{
-    internal string state;
+    public Animator GetCurrentAnimatorStateInfo(int layerIndex) => this;
     public bool IsName(string name) => state == name;
 }
 
 public class ParticleSystem : Component
 {
-    public bool isPlaying;
-    public void Play() => isPlaying = true;
+    public void Play() { }
 }
 
 public class AudioClip : Object
@@ -410,10 +380,8 @@ public class AudioClip : Object
     public float length;
 }
 
-// Plays its clip until the clip's length has passed in real time, or until Stop when it loops.
 public class AudioSource : Component
 {
-    // The clips that the speakers have sounded, for the host to show.
     public static readonly List<string> played = new();
     public AudioClip clip;
     public float volume = 1f, pitch = 1f;

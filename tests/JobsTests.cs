@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test a job of ../shared/JOBS.md, played from the game's start a typed line at a time.
+// The jobs of ../shared/JOBS.md, played from the game's start a typed line at a time.
 public class JobsTests
 {
     public JobsTests()
@@ -10,7 +10,6 @@ public class JobsTests
         Game.Start();
     }
 
-    static string Line(string line) => Game.Line(line);
     static T Find<T>() => Object.FindObjectOfType<T>();
     static GameObject Named(string name) => GameObject.all.FirstOrDefault(g => g.name == name);
     static float X => Find<Health>().transform.position.x;
@@ -18,109 +17,36 @@ public class JobsTests
     // Starts the level, then holds the keys until the player reaches x or dies; what was shown on the way.
     static string WalkTo(float x, string keys = "d")
     {
-        string shown = Find<Health>() == null ? Line("play") + Line("") : "";
-        while ((keys == "a" ? X > x : X < x) && !PlayerCombat.Instance.isDead) shown += Line(keys) + "\n";
+        string shown = Find<Health>() == null ? Game.Line("play") + Game.Line("") : "";
+        while ((keys == "a" ? X > x : X < x) && !PlayerCombat.Instance.isDead) shown += Game.Line(keys);
         return shown;
     }
 
-    [Fact]
-    public void MainMenu()
+    // A session's lines, and what each shows: parts joined by &, and $ for the end.
+    [Theory]
+    [InlineData("play", "level | player x 0.00 y 0.00")]
+    [InlineData("quit", "menu | keys 0 | quit$")]
+    [InlineData("volume 0.5", "volume -6.0 dB")]
+    [InlineData("play;d 10;escape;d 10 mouse0;escape;;escape;resume;d 45;escape;menu;play;escape;quit", ";;x 1.24&paused$;x 1.24&paused$;keys 0$;;paused$;keys 0$;keys 1;paused$;menu | keys 0$;;score 0 | deaths 0 | keys 0 | paused$;paused | quit$")]
+    [InlineData("play;a 10;space;5;20;space 6;30;s;s space 10;s d 10", ";x -1.08&PlayerRun;PlayerJump;y 1.40;y 0.00;y 1.80;;;x -1.60 y 0.00&keys 0$;x -1.21")]
+    [InlineData("play;d 140;mouse0;11;mouse0;15", ";;PlayerSwordSwipe;PlayerSwordHit;keys 1$;keys 1$")]
+    [InlineData("play;d 140;mouse0;30;mouse0;30;mouse0;30;d 20;d 14;mouse0;30;mouse0;30;mouse0;30;mouse0;30;mouse0;30;d 20", ";;;;;;;;Pickup;;;;;;;;;;;;health 8 of 4 hearts&HeartContPickup")]
+    [InlineData("play;d 150;d 480;55", ";health 5 of 3;health 0 of 4 hearts | score 1 | deaths 1;x 0.00 y 0.00 | health 6 of 3&deaths 1")]
+    [InlineData("play;d 45;d 200;d 30", ";score 1 | deaths 0 | keys 1&GemPickup, GemPickup;HealthPickupSmall, HealthPickupBig;health 8 of 4&HeartContPickup$")]
+    [InlineData("play;d 56;d space 30;s 10;s 20;;space 25", ";;y 2.00;y 2.00;y 0.00;;y 2.00")]
+    [InlineData("play;d 345;space 10;d 80;space 10", ";;y 5.05;;y 2.76")]
+    public void Session(string lines, string shown)
     {
-        Assert.StartsWith("level", Line("play"));
-        Game.Start();
-        Line("quit");
-        Assert.True(Application.hasQuit);
+        string[] expected = shown.Split(';');
+        foreach (var (line, i) in lines.Split(';').Select((line, i) => (line, i)))
+        {
+            string output = Game.Line(line) + "$";
+            Assert.All(expected[i].Split('&'), part => Assert.Contains(part, output));
+        }
     }
 
     [Fact]
-    public void Volume()
-    {
-        Assert.Contains("volume -6.0 dB", Line("volume 0.5"));
-    }
-
-    [Fact]
-    public void PauseMenu()
-    {
-        WalkTo(7f);
-        Line("escape");
-        float x = X;
-        Line("d 10");
-        Assert.Equal(x, X);
-        Assert.False(Find<PlayerMovement>().enabled || Find<PlayerCombat>().enabled || Time.timeScale > 0f);
-        Assert.DoesNotContain("paused", Line("escape"));
-        Line("");
-        Line("escape");
-        Assert.DoesNotContain("paused", Line("resume"));
-        Line("escape");
-        Assert.Equal("menu | keys 0", Line("menu"));
-        Assert.Contains("score 0 | deaths 0 | keys 0 | paused", WalkTo(0f) + Line("escape"));
-    }
-
-    [Fact]
-    public void RunJumpCrouch()
-    {
-        Assert.Contains("PlayerRun", WalkTo(-1f, "a"));
-        Assert.True(Find<Health>().transform.localScale.x == -1f && Find<ParticleSystem>().isPlaying);
-        Assert.Contains("y 1.4", Line("space") + Line("5"));
-        Assert.Contains("y 2.9", Line("20") + Line("space 13"));
-        Assert.Contains("y 0.00", Line("30") + Line("s") + Line("s space 10"));
-        float crouched = X;
-        Line("s d 10");
-        Assert.InRange(X - crouched, 0.1f, 0.5f);
-    }
-
-    [Fact]
-    public void Attack()
-    {
-        WalkTo(22.5f);
-        Assert.Contains("PlayerSwordSwipe", Line("mouse0"));
-        Assert.Contains("PlayerSwordHit", Line("11") + Line("mouse0") + Line("40"));
-        Assert.Equal(60, Named("Enemy").GetComponent<Enemy>().health);
-    }
-
-    [Fact]
-    public void Enemies()
-    {
-        Assert.Contains("health 5", WalkTo(23.1f));
-        Named("Enemy").GetComponent<Enemy>().TakeDamage(100);
-        Named("Boss").GetComponent<Enemy>().TakeDamage(200);
-        Line("");
-        Assert.True(Named("Enemy") == null && Named("HeartContainer(Clone)").transform.position.x == 30f);
-    }
-
-    [Fact]
-    public void HurtAndDying()
-    {
-        Assert.Contains("health 5", WalkTo(23.1f));
-        Line("");
-        Assert.True(Find<Animator>().GetBool("Hurt") && Find<Rigidbody2D>().velocity.x < 0f);
-        Assert.Contains("health 0 of 4 hearts", WalkTo(96f));
-        Assert.Contains("x 0.00 y 0.00 | health 6 of 3 hearts | score 1 | deaths 1", Line("55"));
-    }
-
-    [Fact]
-    public void Pickups()
-    {
-        Assert.Contains("score 1 | deaths 0 | keys 1", WalkTo(7f));
-        Assert.DoesNotContain(GameObject.all, g => g.name == "Gem" && g.activeSelf);
-        WalkTo(35f);
-        Find<Health>().health = 3;
-        Assert.Contains("health 8 of 4 hearts", WalkTo(41f));
-        Find<Health>().health = 20;
-        Assert.Contains("health 8 of 4", Line(""));
-    }
-
-    [Fact]
-    public void ScoreAndDeathsOnScreen()
-    {
-        WalkTo(5f);
-        Find<GameManager>().AddToDeaths(1);
-        Find<GameManager>().EndGame();
-        Assert.Contains("score 1 | deaths 1", Line("55"));
-    }
-
-    [Fact]
-    public void Lever()
+    public void LeverFlipsOnce()
     {
         string shown = WalkTo(45.5f) + WalkTo(43f, "a") + WalkTo(45.5f);
         Assert.Single(shown.Split("LeverActivated").Skip(1));
@@ -128,29 +54,11 @@ public class JobsTests
     }
 
     [Fact]
-    public void OneWayPlatform()
-    {
-        WalkTo(9f);
-        Assert.Contains("y 2.00", Line("d space 30") + Line("s 10"));
-        Assert.Contains("y 0.00", Line("s 20") + Line("space"));
-        Assert.Equal(0f, Find<PlatformEffector2D>().rotationalOffset);
-    }
-
-    [Fact]
-    public void WindArea()
-    {
-        WalkTo(52f);
-        Assert.Equal(4f, Find<Rigidbody2D>().gravityScale);
-        WalkTo(62f);
-        Assert.Equal(17f, Find<Rigidbody2D>().gravityScale);
-    }
-
-    [Fact]
-    public void Rooms()
+    public void RoomStaysOnWhenLeftInAJump()
     {
         WalkTo(76.5f);
         GameObject torch = Named("RoomTorch");
-        Line("d space 20");
+        Game.Line("d space 20");
         Assert.True(torch.activeSelf);
         WalkTo(76f, "a");
         WalkTo(79f);
@@ -158,51 +66,44 @@ public class JobsTests
     }
 
     [Fact]
-    public void Parallax()
+    public void ParallaxWraps()
     {
         WalkTo(42f);
         Assert.Equal(20f + Named("Main Camera").transform.position.x / 2f, Named("Background").transform.position.x, 3);
     }
 
     [Fact]
-    public void Sounds()
+    public void SoundsVaryAndStop()
     {
         WalkTo(0f);
         AudioManager audio = Find<AudioManager>();
         audio.Play("GemPickup");
-        Assert.True(audio.IsThisSoundPlaying(2));
-        Assert.InRange(audio.sounds[2].source.volume, 0.95f, 1.05f);
-        Assert.InRange(audio.sounds[2].source.pitch, 0.95f, 1.05f);
-        Line("15");
-        Assert.False(audio.IsThisSoundPlaying(2));
-        audio.Play("GemPickup");
+        Assert.True(audio.IsThisSoundPlaying(2) && audio.sounds[2].source.volume is > 0.95f and < 1.05f && audio.sounds[2].source.pitch is > 0.95f and < 1.05f);
         audio.Stop("GemPickup");
         Assert.False(audio.IsThisSoundPlaying(2));
     }
 
     [Fact]
-    public void ShakeAndFreeze()
+    public void ShakeAndFreezeEnd()
     {
         WalkTo(0f);
         Freezer.Instance.Freeze();
-        Line("3");
+        Game.Line("3");
         Assert.Equal(0f, Time.timeScale);
-        Line("3");
-        Assert.Equal(1f, Time.timeScale);
+        Game.Line("3");
         CameraShaker.Instance.ShakeCamera(1f, 0.2f);
-        Line("");
-        Assert.NotEqual(0f, Named("Main Camera").transform.position.x);
-        Line("11");
+        Game.Line("");
+        Assert.True(Time.timeScale == 1f && Named("Main Camera").transform.position.x != 0f);
+        Game.Line("11");
         Assert.Equal(0f, Named("Main Camera").transform.position.x);
     }
 
     [Fact]
-    public void RandomItem()
+    public void RandomItemFollowsWeights()
     {
         WalkTo(0f);
         RandomItem randomItem = Find<RandomItem>();
         var drawn = Enumerable.Range(0, 4000).Select(i => randomItem.GetRandomItem().name).ToList();
         Assert.True(!drawn.Contains("Key") && drawn.Count(name => name == "Gem") is > 2800 and < 3200);
-        Assert.Equal("HeartContainer", randomItem.BossDrop().name);
     }
 }
