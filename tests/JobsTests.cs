@@ -18,7 +18,7 @@ public class JobsTests
     static string WalkTo(float x, string keys = "d")
     {
         string shown = Find<Health>() == null ? Game.Line("play") + Game.Line("") : "";
-        while ((keys == "a" ? X > x : X < x) && !PlayerCombat.Instance.isDead) shown += Game.Line(keys);
+        for (int frame = 0; frame < 2000 && (keys == "a" ? X > x : X < x) && !PlayerCombat.Instance.isDead; frame++) shown += Game.Line(keys);
         return shown;
     }
 
