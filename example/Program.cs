@@ -60,7 +60,7 @@ public static class Game
     {
         GameManager game = Object.FindObjectOfType<GameManager>();
         Health player = Object.FindObjectOfType<Health>();
-        string shown = player == null ? "menu" : $"level | player x {player.transform.position.x:0.00} y {player.transform.position.y:0.00}"
+        string shown = player == null ? "menu" : $"level | player x {player.transform.position.x:0.00;-0.00;0.00} y {player.transform.position.y:0.00;-0.00;0.00}"
             + $" | health {player.health} of {player.numOfHearts} hearts | score {game.scoreText?.text} | deaths {game.deathsText?.text}";
         shown += " | keys " + game.numOfKeys + (PauseMenu.gameIsPaused ? " | paused" : "") + (Application.hasQuit ? " | quit" : "");
         if (mixer.GetFloat("Vol", out float volume) && volume != shownVolume)
