@@ -281,8 +281,9 @@ public class PlatformEffector2D : Component
 
 public class Rigidbody2D : Component
 {
-    public Vector2 velocity, force;
+    public Vector2 velocity;
     public float gravityScale = 1f;
+    Vector2 force;
 
     public void AddForce(Vector2 added) => force = new(force.x + added.x, force.y + added.y);
 
