@@ -1,5 +1,5 @@
 // The game's start, doing the engine's part: it builds the two scenes as their scene files would, runs the frames
-// that each input line types, and prints what a player sees.
+// each input line types, and prints what a player sees.
 using System;
 using System.Collections.Generic;
 using System.Linq;

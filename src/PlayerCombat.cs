@@ -185,6 +185,7 @@ public class PlayerCombat : MonoBehaviour
             knockbackDirection.y = yKnockbackTakenHere;
 
                 rb.AddForce(-knockbackDirection * knockbackTaken);
+                yield return new WaitForFixedUpdate();
             }
         yield return new WaitForSecondsRealtime(0.2f);
         gotHurtByHazard = false;

@@ -1,4 +1,4 @@
-// A plain stand-in for the Unity modules that the scripts and the start call: mixer, scenes, text. Not Unity's code.
+// A plain stand-in for the Unity modules that the scripts and the start call: mixer, scenes, text.
 namespace UnityEngine.Audio
 {
     public class AudioMixer : Object
@@ -7,11 +7,7 @@ namespace UnityEngine.Audio
 
         public bool GetFloat(string name, out float value) => exposed.TryGetValue(name, out value);
 
-        public bool SetFloat(string name, float value)
-        {
-            exposed[name] = value;
-            return true;
-        }
+        public void SetFloat(string name, float value) => exposed[name] = value;
     }
 }
 

@@ -1,5 +1,4 @@
-// A plain stand-in for the Unity engine, which hosts the game and is not here: only the members that the scripts
-// and the start call, written from those callers. Not Unity's code.
+// A plain stand-in for the Unity engine, the host, which is not here: the members that the scripts and the start call.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -153,6 +152,7 @@ public static class Engine
     {
         WaitForSeconds seconds => Time.time < seconds.until,
         WaitForSecondsRealtime realtime => Time.unscaledTime < realtime.until,
+        WaitForFixedUpdate => Time.timeScale == 0f,
         _ => false,
     };
 
@@ -171,6 +171,8 @@ public class WaitForSecondsRealtime(float time)
 {
     internal readonly float until = Time.unscaledTime + time - 0.0001f;
 }
+
+public class WaitForFixedUpdate { }
 
 public static class Time
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The jobs of ../shared/JOBS.md, played from the game's start a typed line at a time.
+// The jobs, played from the game's start a typed line at a time.
 public class JobsTests
 {
     public JobsTests()
@@ -14,7 +14,7 @@ public class JobsTests
     static GameObject Named(string name) => GameObject.all.FirstOrDefault(g => g.name == name);
     static float X => Find<Health>().transform.position.x;
 
-    // Starts the level, then holds the keys until the player reaches x or dies; what was shown on the way.
+    // Starts the level, holds the keys till the player reaches x or dies, and returns what was shown.
     static string WalkTo(float x, string keys = "d")
     {
         string shown = Find<Health>() == null ? Game.Line("play") + Game.Line("") : "";
@@ -31,8 +31,8 @@ public class JobsTests
     [InlineData("play;a 10;space;5;20;space 6;30;s;s space 10;s d 10", ";x -1.08&PlayerRun;PlayerJump;y 1.40;y 0.00;y 1.80;;;x -1.60 y 0.00&keys 0$;x -1.21")]
     [InlineData("play;d 140;mouse0;11;mouse0;15", ";;PlayerSwordSwipe;PlayerSwordHit;keys 1$;keys 1$")]
     [InlineData("play;d 140;mouse0;30;mouse0;30;mouse0;30;d 20;d 14;mouse0;30;mouse0;30;mouse0;30;mouse0;30;mouse0;30;d 20", ";;;;;;;;Pickup;;;;;;;;;;;;health 8 of 4 hearts&HeartContPickup")]
-    [InlineData("play;d 150;d 480;55", ";health 5 of 3;health 0 of 4 hearts | score 1 | deaths 1;x 0.00 y 0.00 | health 6 of 3&deaths 1")]
-    [InlineData("play;d 45;d 200;d 30", ";score 1 | deaths 0 | keys 1&GemPickup, GemPickup;HealthPickupSmall, HealthPickupBig;health 8 of 4&HeartContPickup$")]
+    [InlineData("play;d 150;d 480;55", ";x 23.46 y 0.00 | health 5 of 3;health 0 of 4 hearts | score 1 | deaths 1;x 0.00 y 0.00 | health 6 of 3&deaths 1")]
+    [InlineData("play;d 45;d 192;d 30", ";score 1 | deaths 0 | keys 1&GemPickup, GemPickup;HealthPickupSmall, HealthPickupBig;health 8 of 4&HeartContPickup$")]
     [InlineData("play;d 56;d space 30;s 10;s 20;;space 25", ";;y 2.00;y 2.00;y 0.00;;y 2.00")]
     [InlineData("play;d 345;space 10;d 80;space 10", ";;y 5.05;;y 2.76")]
     public void Session(string lines, string shown)
