@@ -1,4 +1,4 @@
-// A plain stand-in for the Unity engine, the host, which is not here: the members that the scripts and the start call.
+// A plain stand-in for Unity, the host, which is not here: the members that the scripts and the start call.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -92,6 +92,7 @@ public class Transform : Component, IEnumerable
 public static class Engine
 {
     static readonly List<(MonoBehaviour owner, IEnumerator routine)> coroutines = new();
+    static bool stepped;
 
     public static void Start(Action<int> buildScene)
     {
@@ -112,7 +113,8 @@ public static class Engine
         var waiting = coroutines.ToArray();
         Stage(0, "Awake", false);
         Stage(1, "Start", true);
-        if (Time.timeScale > 0f)
+        stepped = Time.timeScale > 0f;
+        if (stepped)
         {
             Call("FixedUpdate");
             Physics2D.Step();
@@ -152,7 +154,7 @@ public static class Engine
     {
         WaitForSeconds seconds => Time.time < seconds.until,
         WaitForSecondsRealtime realtime => Time.unscaledTime < realtime.until,
-        WaitForFixedUpdate => Time.timeScale == 0f,
+        WaitForFixedUpdate => !stepped,
         _ => false,
     };
 
