@@ -2,10 +2,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The jobs, played from the game's start a typed line at a time.
-public class JobsTests
+// The game, played from its start a typed line at a time.
+public class GameTests
 {
-    public JobsTests()
+    public GameTests()
     {
         Game.Start();
     }
